@@ -144,6 +144,7 @@ public class S_DialogueManager : MonoBehaviour
         instance = this;
 
         rhControls = new RightHandControls();
+        rhControls.Enable();
     }
 
     private void Start()
@@ -174,6 +175,11 @@ public class S_DialogueManager : MonoBehaviour
         if (!dialogueIsPlaying)
         {
             return;
+        }
+
+        if (rhControls.Hands.Continue.WasPressedThisFrame())
+        {
+            ContinueStory();
         }
 
         if(dialogueGo)

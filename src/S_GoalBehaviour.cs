@@ -1,7 +1,5 @@
 using UnityEngine;
 using DG.Tweening;
-using Unity.VisualScripting;
-using UnityEngine.Windows;
 using FMODUnity;
 
 /// <summary>

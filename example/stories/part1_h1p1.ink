@@ -1,0 +1,3 @@
+// Played once the right hand has held its goal.
+#speaker:Boss #color:yellow
+bNeutral A pat on the shoulder? Well, it is a start.

@@ -1,0 +1,116 @@
+using System;
+using System.Collections.Generic;
+using System.IO;
+using System.Reflection;
+using UnityEngine;
+using UnityEngine.InputSystem;
+using Xunit;
+
+[assembly: CollectionBehavior(DisableTestParallelization = true)]
+
+/// <summary>Builds the example's scene from stories written by a test, and plays it.</summary>
+public class Game
+{
+    public readonly Dictionary<string, GameObject> scene;
+
+    /// <param name="stories">Pairs of a dialogue object's name and its story.</param>
+    public Game(params string[] stories)
+    {
+        string folder = Path.Combine(Path.GetTempPath(), "hug-" + Guid.NewGuid());
+        Directory.CreateDirectory(folder);
+        for (int i = 0; i < stories.Length; i += 2)
+        {
+            File.WriteAllText(Path.Combine(folder, stories[i] + ".ink"), stories[i + 1]);
+        }
+        scene = Program.BuildScene(folder);
+    }
+
+    public GameObject this[string name] => scene[name];
+
+    public T Get<T>(string name) => this[name].GetComponent<T>();
+
+    /// <summary>An object of the scene at a position, as a test places it.</summary>
+    public GameObject Place(string name, float x = 0, float y = 0, params Type[] components)
+    {
+        GameObject placed = scene.TryGetValue(name, out GameObject found) ? found : Program.Add(scene, name, components);
+        placed.transform.position = new Vector3(x, y);
+        return placed;
+    }
+
+    /// <summary>A trigger circle with a tag, optionally under a parent.</summary>
+    public GameObject Zone(string name, string tag, float x, float y, float radius, GameObject parent = null)
+    {
+        GameObject zone = Place(name, x, y, typeof(CircleCollider2D));
+        zone.tag = tag;
+        zone.GetComponent<Collider2D>().isTrigger = true;
+        zone.GetComponent<Collider2D>().radius = radius;
+        zone.transform.SetParent(parent?.transform);
+        return zone;
+    }
+
+    /// <summary>An item the hands can carry: a solid root and a "Dragable" trigger child.</summary>
+    public S_Dragable AddItem(string name, float x, float y, GameObject parent = null)
+    {
+        GameObject item = Place(name, x, y, typeof(CircleCollider2D), typeof(S_Dragable), typeof(SpriteRenderer));
+        item.transform.SetParent(parent?.transform);
+        Zone(name + "Touch", "Dragable", x, y, 0.5f, item);
+        var dragable = item.GetComponent<S_Dragable>();
+        dragable.itemTweener = Place(name + "Tweener", x, y);
+        dragable.itemTweener.transform.SetParent(item.transform);
+        return dragable;
+    }
+
+    public void Wire() => Program.Wire(scene);
+
+    public static void Run(float seconds)
+    {
+        for (int i = 0; i < Math.Round(seconds * 60); i++)
+        {
+            Engine.Step(1 / 60f);
+        }
+    }
+
+    /// <summary>Presses and lets go of a gamepad button, a frame each.</summary>
+    public static void Press(ButtonControl button)
+    {
+        button.value = 1;
+        Run(1 / 60f);
+        button.value = 0;
+        Run(1 / 60f);
+    }
+
+    public static void Continue() => Press(Gamepad.current.buttonWest);
+
+    public static void Hold(ButtonControl trigger, bool held)
+    {
+        trigger.value = held ? 1 : 0;
+        Run(2 / 60f);
+    }
+
+    /// <summary>Steers a hand with its stick until it stands at the point.</summary>
+    public void MoveHand(bool right, float x, float y)
+    {
+        StickControl stick = right ? Gamepad.current.rightStick : Gamepad.current.leftStick;
+        Transform hand = this[right ? "rightHand" : "leftHand"].transform;
+        for (int frame = 0; frame < 600; frame++)
+        {
+            float dx = x - hand.position.x, dy = y - hand.position.y;
+            float step = (right ? S_Hands.instance.speedR : S_Hands.instance.speedL) / 60f;
+            float length = (float)Math.Sqrt(dx * dx + dy * dy);
+            if (length < 0.01f)
+            {
+                break;
+            }
+            float scale = Math.Min(1, length / step) / length;
+            stick.value = new Vector2(dx * scale, dy * scale);
+            Run(1 / 60f);
+        }
+        stick.value = new Vector2(0, 0);
+        Run(1 / 60f);
+    }
+
+    public static T Field<T>(object target, string field) =>
+        (T)target.GetType().GetField(field, BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic).GetValue(target);
+
+    public static void Set(object target, string field, object value) => Program.Set(target, field, value);
+}
