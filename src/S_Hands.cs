@@ -109,11 +109,15 @@ public class S_Hands : MonoBehaviour
         goal.GetComponent<S_GoalBehaviour>().GrabGoal();
     }
 
+    /// <summary>
+    /// The table and the sticky object are let go before the items, because ReleaseDraggy reads
+    /// the hand's first child as an item.
+    /// </summary>
     private void Release(S_HandCollision hand, GameObject goal)
     {
-        hand.ReleaseDraggy();
         hand.ReleaseFakeTable();
         hand.ReleaseSticky();
+        hand.ReleaseDraggy();
         goal.GetComponent<S_GoalBehaviour>().ReleaseGoal();
     }
 

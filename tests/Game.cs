@@ -32,7 +32,11 @@ public class Game
     /// <summary>An object of the scene at a position, as a test places it.</summary>
     public GameObject Place(string name, float x = 0, float y = 0, params Type[] components)
     {
-        GameObject placed = scene.TryGetValue(name, out GameObject found) ? found : Program.Add(scene, name, components);
+        GameObject placed = scene.TryGetValue(name, out GameObject found) ? found : Program.Add(scene, name);
+        foreach (Type component in components)
+        {
+            placed.AddComponent(component);
+        }
         placed.transform.position = new Vector3(x, y);
         return placed;
     }
@@ -48,17 +52,35 @@ public class Game
         return zone;
     }
 
-    /// <summary>An item the hands can carry: a solid root and a "Dragable" trigger child.</summary>
-    public S_Dragable AddItem(string name, float x, float y, GameObject parent = null)
+    /// <summary>
+    /// An item the hands can carry: a solid root and a "Dragable" trigger child. A utensil's child
+    /// is a polygon collider, switched off until the box opens.
+    /// </summary>
+    public S_Dragable AddItem(string name, float x, float y, GameObject parent = null, bool utensil = false)
     {
         GameObject item = Place(name, x, y, typeof(CircleCollider2D), typeof(S_Dragable), typeof(SpriteRenderer));
         item.transform.SetParent(parent?.transform);
-        Zone(name + "Touch", "Dragable", x, y, 0.5f, item);
+        GameObject touch = Place(name + "Touch", x, y, utensil ? typeof(PolygonCollider2D) : typeof(CircleCollider2D));
+        touch.tag = "Dragable";
+        touch.transform.SetParent(item.transform);
+        touch.GetComponent<Collider2D>().isTrigger = true;
+        touch.GetComponent<Collider2D>().enabled = !utensil;
         var dragable = item.GetComponent<S_Dragable>();
+        dragable.isOfficeUtensil = utensil;
         dragable.itemTweener = Place(name + "Tweener", x, y);
         dragable.itemTweener.transform.SetParent(item.transform);
         return dragable;
     }
+
+    /// <summary>Brings a hand up to the point from 1.5 below it and closes it there.</summary>
+    public void Grab(bool right, float x, float y)
+    {
+        MoveHand(right, x, y - 1.5f);
+        MoveHand(right, x, y);
+        Hold(right ? Gamepad.current.rightTrigger : Gamepad.current.leftTrigger, true);
+    }
+
+    public static void Open(bool right) => Hold(right ? Gamepad.current.rightTrigger : Gamepad.current.leftTrigger, false);
 
     public void Wire() => Program.Wire(scene);
 
