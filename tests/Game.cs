@@ -23,6 +23,7 @@ public class Game
             File.WriteAllText(Path.Combine(folder, stories[i] + ".ink"), stories[i + 1]);
         }
         scene = Program.BuildScene(folder);
+        Directory.Delete(folder, true);
     }
 
     public GameObject this[string name] => scene[name];
