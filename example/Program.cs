@@ -23,9 +23,9 @@ public static class Program
     };
 
     /// <summary>
-    /// Builds the scene: the managers, the hands, the goals, the card buttons and one dialogue
-    /// object per story of the folder, then fills every empty serialized reference by field name.
-    /// Returns every object by name.
+    /// Builds the scene: the managers, the hands, the goals and their points, the cards' buttons
+    /// and one dialogue object per story of the folder, then fills every empty serialized
+    /// reference by field name. Returns every object by name.
     /// </summary>
     public static Dictionary<string, GameObject> BuildScene(string storyFolder)
     {
@@ -45,6 +45,7 @@ public static class Program
             touch.tag = "Player";
             touch.transform.SetParent(hand.transform);
             touch.GetComponent<S_HandCollision>().isRightHand = right;
+            Set(scene["inkExternalFunctions"].GetComponent<S_InkExternalFunctions>(), right ? "handR" : "handL", hand.transform);
 
             GameObject goal = Add(scene, right ? "goalR" : "goalL", typeof(CircleCollider2D), typeof(S_GoalBehaviour));
             goal.GetComponent<CircleCollider2D>().isTrigger = true;
@@ -56,12 +57,17 @@ public static class Program
             behaviour.isRightGoal = right;
             Set(behaviour, "visualTransform", sprite.transform);
             Set(behaviour, "spriteGoal", sprite.GetComponent<SpriteRenderer>());
+            string side = right ? "R" : "L";
+            float x = right ? 4.75f : -4.75f;
+            Add(scene, "h1Goal" + side + "Top").transform.position = new Vector3(x, 3);
+            Add(scene, "h1Goal" + side + "Bottom").transform.position = new Vector3(x, -2);
+            Add(scene, "h3Goal" + side + "Top").transform.position = new Vector3(x, 2);
         }
 
         var transitions = scene["transitionManager"].GetComponent<S_TransitionManager>();
-        AddButton(scene, "bossWinButton", transitions.BossHugOver);
-        AddButton(scene, "assistantWinButton", transitions.AssistantHugOver);
-        AddButton(scene, "endingScreenButton", transitions.StartSecretLevel);
+        AddButton(scene, "bossWin", transitions.BossHugOver);
+        AddButton(scene, "assistantWin", transitions.AssistantHugOver);
+        AddButton(scene, "endingScreen", transitions.StartSecretLevel);
         Set(transitions, "whiteScreenTime", 1.5f);
 
         foreach (string file in Directory.GetFiles(storyFolder, "*.ink").OrderBy(f => f))
@@ -134,11 +140,19 @@ public static class Program
     private static GameObject Placeholder(Dictionary<string, GameObject> scene, string name) =>
         scene.TryGetValue(name, out GameObject found) ? found : Add(scene, name, typeof(SpriteRenderer), typeof(Animator));
 
-    private static void AddButton(Dictionary<string, GameObject> scene, string name, Action onClick)
+    /// <summary>A card's button, a child of its card so that it hides with the card.</summary>
+    private static void AddButton(Dictionary<string, GameObject> scene, string card, Action onClick)
     {
-        GameObject button = Add(scene, name, typeof(Button));
+        GameObject button = Add(scene, card + "Button", typeof(Button));
+        button.transform.SetParent(Placeholder(scene, card).transform);
         button.GetComponent<Button>().onClick.AddListener(onClick);
         button.SetActive(false);
+    }
+
+    /// <summary>Presses the first button that can be seen, as Enter does.</summary>
+    public static void PressButton(Dictionary<string, GameObject> scene)
+    {
+        scene.Values.FirstOrDefault(g => g.activeInHierarchy && g.GetComponent<Button>() != null)?.GetComponent<Button>().onClick.Invoke();
     }
 
     /// <summary>
@@ -179,9 +193,7 @@ public static class Program
                     case ConsoleKey.E: pad.rightTrigger.value = 1 - pad.rightTrigger.value; break;
                     case ConsoleKey.Q: pad.leftTrigger.value = 1 - pad.leftTrigger.value; break;
                     case ConsoleKey.Spacebar: pad.buttonWest.value = 1; break;
-                    case ConsoleKey.Enter:
-                        scene.Values.FirstOrDefault(g => g.activeInHierarchy && g.GetComponent<Button>() != null)?.GetComponent<Button>().onClick.Invoke();
-                        break;
+                    case ConsoleKey.Enter: PressButton(scene); break;
                 }
             }
             try

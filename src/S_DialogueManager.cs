@@ -347,8 +347,8 @@ public class S_DialogueManager : MonoBehaviour
     /// <summary>
     /// Types one Ink line. The line is a run of segments split on ';', each written as a command
     /// word, one space, then the text to show. For example "slow Hello;normal there" runs "slow"
-    /// and types "Hello", then runs "normal" and types "there". Empty segments, such as the one
-    /// after a trailing ';', are skipped.
+    /// and types "Hello", then runs "normal" and types "there". Empty or blank segments, such as
+    /// the one after a trailing ';', are skipped.
     /// </summary>
     private IEnumerator TypeSentence(string sentence)
     {
@@ -371,7 +371,7 @@ public class S_DialogueManager : MonoBehaviour
         {
             foreach (string part in splitSentence)
             {
-                if (part == string.Empty) { continue; }
+                if (string.IsNullOrWhiteSpace(part)) { continue; }
 
                 int space = part.IndexOf(' ');
                 string command = part.Substring(0, space);

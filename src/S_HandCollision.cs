@@ -254,12 +254,12 @@ public class S_HandCollision : MonoBehaviour
     void OnTriggerExit2D(Collider2D other)
     {
         // Clears only the slot matching the item type, keeping a target of the other type that the
-        // hand is still over.
+        // hand is still over. A freed Ced item is no longer a Ced item but still sits in its slot.
         if (other.CompareTag("Dragable"))
         {
             other.GetComponentInParent<S_Dragable>().OnHandExit();
 
-            if(other.GetComponentInParent<S_Dragable>().isCedItem)
+            if(other.GetComponentInParent<S_Dragable>().isCedItem || cedItem == other.transform.parent.gameObject)
                 { cedItem = null; }
             else { draggy = null; }
         }

@@ -84,7 +84,7 @@ public class S_HelperTentacle : MonoBehaviour
         // home.
         yield return new WaitForSeconds(tweenSpeed + 0.2f);
         RuntimeManager.PlayOneShot(SFXLilSlimies);
-        tentacleTweener.transform.DOMove(startPosition, Random.Range(tweenSpeedBackMin, tweenSpeedBackMax));
+        tentacleTweener.transform.DOLocalMove(startPosition, Random.Range(tweenSpeedBackMin, tweenSpeedBackMax));
         yield return new WaitForSeconds(1.3f);
         cor = null;
     }

@@ -121,7 +121,7 @@ public class DialogueTests
     [Fact]
     public void Commands_set_style_size_alignment_and_speed_but_no_speed_after_a_skip()
     {
-        var game = new Game("dialogueIntro", "1f Bold;60f big;;centeredT centered;fast quick\nvslow Slowly typed;normal rest\n2f a;rightT b;0f c;30f d");
+        var game = new Game("dialogueIntro", "1f Bold;60f big;;centeredT centered;fast quick\nvslow Slowly typed;normal rest\n2f a;rightT b;0f c;30f d;\nnormal end");
         var manager = game.Get<S_DialogueManager>("dialogueManager");
         var text = game.Get<TextMeshProUGUI>("dialogueText");
 
@@ -144,6 +144,10 @@ public class DialogueTests
         Assert.Equal(FontStyles.Normal, text.fontStyle);
         Assert.Equal(30, text.fontSize);
         Assert.Equal(TextAlignmentOptions.CaplineLeft, text.alignment);
+        Assert.Equal("abcd", text.text);
+        Game.Continue();
+        Game.Run(0.5f);
+        Assert.Equal("end\n", text.text);
     }
 
     [Fact]
@@ -230,7 +234,7 @@ public class DialogueTests
     {
         var game = new Game("dialogueIntro",
             "~ stopHands(true)\n~ showHands(false)\n~ frequentlyUsed(1)\n~ startHug(5)\n~ event(2)\n~ event(5)\n~ bossAnim(1)\n~ dialogueDown(3)\nnormal One\n" +
-            "~ stopEffect(1)\n~ showHands(true)\n~ startHug(10)\n~ event(3)\n~ event(6)\nnormal Two\n" +
+            "~ stopEffect(1)\n~ showHands(true)\n~ startHug(10)\n~ startHug(11)\n~ event(3)\n~ event(6)\nnormal Two\n" +
             "~ startHug(12)\n~ startHug(13)\n~ minigame(3)\nnormal Three");
         game.Place("HugUiIn", 0, 2);
         game.Place("HugUiOut", 0, -8);
@@ -256,6 +260,7 @@ public class DialogueTests
         Game.Run(0.1f);
         Assert.Equal(shaken, game["handTweenerR"].transform.position);
         Assert.True(game["leftHand"].activeSelf);
+        Assert.Equal(game["h1GoalLTop"].transform.position, game["leftHand"].transform.position);
         Assert.False(game.Get<CircleCollider2D>("goalR").enabled);
         Assert.True(game["goalL"].activeSelf);
         Assert.Equal(0, game.Get<SpriteRenderer>("warScreen").color.a, 3);

@@ -71,9 +71,10 @@ public class FeedbackTests
     }
 
     [Fact]
-    public void The_boss_hug_win_card_and_its_button_lead_to_part_two_with_the_boss_back_in_place()
+    public void The_win_cards_and_their_buttons_lead_to_part_two_with_the_boss_back_in_place_and_to_part_four()
     {
-        var game = new Game("dialogueIntro", "~ startHug(4)\nnormal Big hug", "part1_h1p3", "~ wonLevel(1)\nnormal You won", "dialoguePartTwo", "normal Part two");
+        var game = new Game("dialogueIntro", "~ startHug(4)\nnormal Big hug", "part1_h1p3", "~ wonLevel(1)\nnormal You won",
+            "dialoguePartTwo", "~ wonLevel(2)\nnormal Part two", "dialoguePartFour", "normal Part four");
         game.Place("approachPoint", 0, 1);
         game.Place("boss", 0, 5);
         game.Place("winScreenIn", 0, 0);
@@ -106,6 +107,13 @@ public class FeedbackTests
         Assert.Equal(1, game["boss"].transform.localScale.x, 2);
         Assert.False(game["bossWin"].activeSelf);
         Assert.True(game["dialoguePartTwo"].activeSelf);
+
+        Game.Run(4.5f);
+        Assert.True(game["assistantWinButton"].activeInHierarchy);
+        Assert.False(game["bossWinButton"].activeInHierarchy);
+        Program.PressButton(game.scene);
+        Game.Run(3.1f);
+        Assert.True(game["dialoguePartFour"].activeSelf);
     }
 
     [Fact]

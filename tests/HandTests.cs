@@ -74,13 +74,21 @@ public class HandTests
     }
 
     [Fact]
-    public void In_the_top_hug_touching_both_goals_holds_them_without_a_grab()
+    public void After_the_first_hug_touching_both_goals_at_the_top_holds_them_without_a_grab()
     {
-        var game = new Game("dialogueIntro", "~ startHug(3)\nnormal Go for the top", "part1_h1p2", "normal Ow");
+        var game = new Game("dialogueIntro", "~ startHug(2)\nnormal Hug him", "part1_h1p1", "~ startHug(3)\nnormal Go for the top", "part1_h1p2", "normal Ow");
         Game.Run(1);
         game.MoveHand(true, 4.75f, 1.5f);
+        Game.Hold(Gamepad.current.rightTrigger, true);
+        Game.Run(2.1f);
+        Assert.True(game["part1_h1p1"].activeSelf);
+        Game.Open(true);
+        Game.Run(1);
+        Vector3 right = game["goalR"].transform.position, left = game["goalL"].transform.position;
+        Assert.True(right.y > 1.5f && left.y > 1.5f);
+        game.MoveHand(true, right.x, right.y);
         Assert.True(game.Get<S_WinManager>("winManager").heldRight);
-        game.MoveHand(false, -4.75f, 1.5f);
+        game.MoveHand(false, left.x, left.y);
         Game.Run(0.1f);
         Assert.Equal("bUp", game.Get<Animator>("bossSprite").state);
         Assert.Contains("SFXSlap", RuntimeManager.played);

@@ -128,6 +128,11 @@ public class ItemTests
         GameObject table = game.Place("fakeTable", 6, -1, typeof(S_FakeTable));
         table.transform.SetParent(game.Place("fakeTableParent").transform);
         game.Zone("fakeTableCollider", "fakeTable", 6, -1, 0.5f, table).SetActive(false);
+        table.AddComponent<CircleCollider2D>().radius = 0.5f;
+        game.Zone("doorway", "Untagged", 6, -2.2f, 0.3f);
+        game.Zone("fakeTableTrigger", "Untagged", 6, -3.2f, 0.3f, game.Place("fakeTableTriggers"));
+        game["ceilingTentacles"].SetActive(false);
+        game["hug2_1_Dialogue"].SetActive(false);
         float[] row = { -5.5f, -3.5f, -1.5f, 0.5f, 2.5f, 4.5f };
         var items = row.Select((x, i) => game.AddItem("cedItem" + i, x, 3, game["allCedItems"])).ToArray();
         foreach (var (item, i) in items.Select((item, i) => (item, i)))
@@ -152,9 +157,13 @@ public class ItemTests
         Assert.Same(game["rightHandTouch"].transform, table.transform.parent);
         game.MoveHand(true, 6, -1.5f);
         Assert.Equal(-1.5f, table.transform.position.y, 2);
-        Game.Open(true);
+        Assert.False(game["hug2_1_Dialogue"].activeSelf);
+        game.MoveHand(true, 6, -2.5f);
+        Assert.True(game["hug2_1_Dialogue"].activeSelf);
+        Assert.True(game["ceilingTentacles"].activeSelf);
         Assert.Equal(10, S_Hands.instance.speedR);
         Assert.Same(game["fakeTableParent"].transform, table.transform.parent);
+        Game.Open(true);
 
         Game.Continue();
         Game.Run(1.5f);
@@ -182,6 +191,12 @@ public class ItemTests
             Assert.Equal(10, S_Hands.instance.speedR);
             Assert.False(items[i].isCedItem);
             Assert.Equal(i + 1, minigame.cedItemCount);
+            Game.Open(true);
+            Game.Run(0.6f);
+            Assert.Equal(-4.5f, items[i].transform.position.y, 2);
+            Game.Hold(Gamepad.current.rightTrigger, true);
+            Assert.Null(items[i].transform.parent);
+            Assert.Equal(10, S_Hands.instance.speedR);
             Game.Open(true);
         }
         Assert.True(game["hug2_2_Dialogue"].activeSelf);

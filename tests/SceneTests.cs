@@ -53,6 +53,7 @@ public class SceneTests
         Game.Set(tentacle, "tweenSpeedBackMin", 0.2f);
         Game.Set(tentacle, "tweenSpeedBackMax", 0.4f);
         Transform tweener = game.Place("tentacleTweener", 0, -8).transform;
+        tweener.SetParent(game.Place("tentacle", 8, -3).transform);
         Game.Run(0.1f);
 
         tentacle.helperTentacle();
@@ -64,6 +65,7 @@ public class SceneTests
         tentacle.helperTentacle();
         Assert.Contains("Tentacle is still tweening", log.ToString());
         Game.Run(0.6f);
+        Assert.Equal(0, tweener.position.x, 3);
         Assert.Equal(-8, tweener.position.y, 3);
         Assert.NotNull(tentacle.cor);
         Game.Run(1.2f);

@@ -142,6 +142,12 @@ namespace DG.Tweening
             return DOTween.To(target, duration, t => target.position = Lerp(from, endValue, t));
         }
 
+        public static Tween DOLocalMove(this Transform target, Vector3 endValue, float duration)
+        {
+            Vector3 from = target.localPosition;
+            return DOTween.To(target, duration, t => target.localPosition = Lerp(from, endValue, t));
+        }
+
         public static Tween DOMoveX(this Transform target, float endValue, float duration)
         {
             float from = target.position.x;

@@ -140,6 +140,9 @@ namespace UnityEngine
         public Transform parent => parentTransform;
 
         public int childCount => children.Count;
+
+        /// <summary>True for this transform itself and for any transform below the given one.</summary>
+        public bool IsChildOf(Transform ancestor) => this == ancestor || (parentTransform != null && parentTransform.IsChildOf(ancestor));
         public Transform GetChild(int index) => children[index];
 
         /// <summary>Keeps the world position, as Unity's SetParent does by default.</summary>
