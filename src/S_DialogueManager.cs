@@ -347,8 +347,9 @@ public class S_DialogueManager : MonoBehaviour
     /// <summary>
     /// Types one Ink line. The line is a run of segments split on ';', each written as a command
     /// word, one space, then the text to show. For example "slow Hello;normal there" runs "slow"
-    /// and types "Hello", then runs "normal" and types "there". Empty or blank segments, such as
-    /// the one after a trailing ';', are skipped.
+    /// and types "Hello", then runs "normal" and types "there". A segment with no space, such as
+    /// "quake", is a command alone. Empty or blank segments, such as the one after a trailing ';',
+    /// are skipped.
     /// </summary>
     private IEnumerator TypeSentence(string sentence)
     {
@@ -374,8 +375,8 @@ public class S_DialogueManager : MonoBehaviour
                 if (string.IsNullOrWhiteSpace(part)) { continue; }
 
                 int space = part.IndexOf(' ');
-                string command = part.Substring(0, space);
-                string value = part.Substring(space + 1);
+                string command = space < 0 ? part.Trim() : part.Substring(0, space);
+                string value = space < 0 ? "" : part.Substring(space + 1);
 
                 HandleStrings(command);
                 dialogueText.text += value;
@@ -768,6 +769,7 @@ public class S_DialogueManager : MonoBehaviour
             if(splitTag.Length != 2)
             {
                 Debug.LogError("This Tag is made of more than two words:" + tag);
+                if (splitTag.Length < 2) { continue; }
             }
             string tagKey = splitTag[0].Trim();
             string tagValue = splitTag[1].Trim();

@@ -89,8 +89,8 @@ public class S_Dragable : MonoBehaviour
             return;
         }
         S_MinigameManager.instance.cedItemCount++;
-        DOTween.Kill(1);
-        DOTween.Kill(2);
+        DOTween.Kill(transform.parent.GetComponent<S_HandCollision>().handTweener.transform);
+        DOTween.Kill(itemTweener.transform);
         isCedItem = false;
     }
 

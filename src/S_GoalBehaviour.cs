@@ -104,11 +104,11 @@ public class S_GoalBehaviour : MonoBehaviour
 
     private void OnTriggerExit2D(Collider2D collision)
     {
-        // Any exit before the hug is complete clears both held flags, not just this goal's side.
-        if (s_WinManager.hugComplete == false)
+        // A Player leaving before the hug is complete clears only this goal's held flag.
+        if (s_WinManager.hugComplete == false && collision.CompareTag("Player"))
         {
-             s_WinManager.heldLeft = false;
-            s_WinManager.heldRight = false;
+            if (isRightGoal) { s_WinManager.heldRight = false; }
+            else { s_WinManager.heldLeft = false; }
             visualTransform.DOScale(normal, tweenScaleSpeed);
             spriteGoal.DOColor(yellow, tweenScaleSpeed);
 
@@ -117,7 +117,7 @@ public class S_GoalBehaviour : MonoBehaviour
                 miniTutorialTweener.transform.DOScale(1f, tweenScaleSpeed);
             }
         }
-        else if (s_WinManager.hugComplete == true)
+        else if (s_WinManager.hugComplete == true && collision.CompareTag("Player"))
         {
             print("yeah you would have won this level by now");
             visualTransform.DOScale(normal, tweenScaleSpeed);
@@ -125,8 +125,7 @@ public class S_GoalBehaviour : MonoBehaviour
         }
 
 
-        // Only a Player exit clears handli, but the flag and visual reset above runs for any
-        // collider that leaves.
+        // Only a Player exit clears handli, as only a Player exit resets the flag and visuals above.
         if (collision.CompareTag("Player"))
         {
             handli = null;

@@ -421,9 +421,8 @@ public class S_HandCollision : MonoBehaviour
                 //Make Hand slow
                 S_Hands.instance.speedR = 2;
 
-                // Tween ids 1 and 2 are shared by both hands, so releasing a ceiling item with
-                // either hand through DOTween.Kill(1) and Kill(2) stops the shake on whichever
-                // hand started it.
+                // Releasing the item kills these shakes by their targets, this hand's tweener and
+                // the item's, so the other hand's shake goes on.
                 handTweener.transform.DOShakePosition(5, new Vector3(.05f, 0.03f, 0), 10, 50, false, false).SetLoops(-1, LoopType.Yoyo).SetId(1);
                 cedItem.GetComponent<S_Dragable>().itemTweener.transform.DOShakePosition(5, new Vector3(.05f, 0.03f, 0), 10, 50, false, false).SetLoops(-1, LoopType.Yoyo).SetId(2);
 
@@ -472,10 +471,10 @@ public class S_HandCollision : MonoBehaviour
             if (isRightHand && !handControls.rClosed && this.transform.GetChild(0).GetComponent<S_Dragable>().thisWasGrabbed == true && isRightHand && rightOverCed == true)
             {
                 
-                // Stops the looping shake tweens started in GrabDraggy by id. SetLoops(-1) never
-                // ends on its own, so without this the hand and item keep shaking after release.
-                DOTween.Kill(1);
-                DOTween.Kill(2);
+                // Stops the looping shake tweens that GrabDraggy started on this hand and its item.
+                // SetLoops(-1) never ends on its own, so without this they keep shaking after release.
+                DOTween.Kill(handTweener.transform);
+                DOTween.Kill(this.transform.GetChild(0).GetComponent<S_Dragable>().itemTweener.transform);
                 S_Hands.instance.speedR = 10;
 
                 this.transform.GetChild(0).GetComponent<S_Dragable>().thisWasGrabbed = false;
@@ -485,8 +484,8 @@ public class S_HandCollision : MonoBehaviour
             if (!isRightHand && !handControls.lClosed && this.transform.GetChild(0).GetComponentInParent<S_Dragable>().thisWasGrabbed == true && !isRightHand && leftOverCed == true)
             {
 
-                DOTween.Kill(1);
-                DOTween.Kill(2);
+                DOTween.Kill(handTweener.transform);
+                DOTween.Kill(this.transform.GetChild(0).GetComponent<S_Dragable>().itemTweener.transform);
                 S_Hands.instance.speedL = 10;
 
                 this.transform.GetChild(0).GetComponent<S_Dragable>().thisWasGrabbed = false;

@@ -73,7 +73,7 @@ public class DialogueTests
     {
         var game = new Game("dialogueIntro",
             "#speaker:Boss #color:yellow #position:up #layout:bossLayout #anim:smile #mood:happy\nnormal Hi\n" +
-            "#color:grey #position:left\nnormal Hm\n#speaker:none #color:violet\nnormal Bye\n#color:red #position:down\nnormal Ow");
+            "#color:grey #position:left\nnormal Hm\n#speaker:none #color:violet\nnormal Bye\n#wink #color:red #position:down\nnormal Ow");
         var manager = game.Get<S_DialogueManager>("dialogueManager");
         foreach (var (field, colour) in new[] { ("yellow", yellow), ("grey", grey), ("white", white), ("violet", violet) })
         {
@@ -114,6 +114,7 @@ public class DialogueTests
         Game.Continue();
         Game.Run(0.6f);
         Assert.Equal("Ow\n", text.text);
+        Assert.Contains("This Tag is made of more than two words:wink", log.ToString());
         Assert.DoesNotContain(RuntimeManager.played, p => p.StartsWith("SFXType"));
         Assert.Equal(-3, game["dialoguePanel"].transform.position.y, 3);
     }
@@ -121,7 +122,7 @@ public class DialogueTests
     [Fact]
     public void Commands_set_style_size_alignment_and_speed_but_no_speed_after_a_skip()
     {
-        var game = new Game("dialogueIntro", "1f Bold;60f big;;centeredT centered;fast quick\nvslow Slowly typed;normal rest\n2f a;rightT b;0f c;30f d;\nnormal end");
+        var game = new Game("dialogueIntro", "1f Bold;60f big;;centeredT centered;fast quick\nvslow Slowly typed;normal rest\n2f a;rightT b;0f c;30f d;\nnormal end;centeredT");
         var manager = game.Get<S_DialogueManager>("dialogueManager");
         var text = game.Get<TextMeshProUGUI>("dialogueText");
 
@@ -147,7 +148,8 @@ public class DialogueTests
         Assert.Equal("abcd", text.text);
         Game.Continue();
         Game.Run(0.5f);
-        Assert.Equal("end\n", text.text);
+        Assert.Equal("end", text.text);
+        Assert.Equal(TextAlignmentOptions.Center, text.alignment);
     }
 
     [Fact]

@@ -74,9 +74,10 @@ public class HandTests
     }
 
     [Fact]
-    public void After_the_first_hug_touching_both_goals_at_the_top_holds_them_without_a_grab()
+    public void After_the_first_hug_touching_both_goals_at_the_top_holds_them_without_a_grab_and_at_the_bottom_leaving_one_goal_keeps_the_other_held()
     {
-        var game = new Game("dialogueIntro", "~ startHug(2)\nnormal Hug him", "part1_h1p1", "~ startHug(3)\nnormal Go for the top", "part1_h1p2", "normal Ow");
+        var game = new Game("dialogueIntro", "~ startHug(2)\nnormal Hug him", "part1_h1p1", "~ startHug(3)\nnormal Go for the top",
+            "part1_h1p2", "~ startHug(4)\nnormal Ow", "part1_h1p3", "normal Done");
         Game.Run(1);
         game.MoveHand(true, 4.75f, 1.5f);
         Game.Hold(Gamepad.current.rightTrigger, true);
@@ -95,6 +96,20 @@ public class HandTests
         Game.Run(2.5f);
         Assert.True(game["part1_h1p2"].activeSelf);
         Assert.False(game["bossOuch"].activeSelf);
+
+        Game.Run(1);
+        right = game["goalR"].transform.position;
+        left = game["goalL"].transform.position;
+        game.Grab(true, right.x, right.y);
+        game.Zone("passing", "Untagged", right.x, right.y, 0.5f);
+        Game.Run(0.1f);
+        game["passing"].SetActive(false);
+        game.MoveHand(false, left.x, left.y);
+        game.MoveHand(false, left.x, left.y + 3);
+        Assert.True(game.Get<S_WinManager>("winManager").heldRight);
+        game.Grab(false, left.x, left.y);
+        Game.Run(3.1f);
+        Assert.True(game["part1_h1p3"].activeSelf);
     }
 
     [Fact]
