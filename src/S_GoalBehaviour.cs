@@ -107,8 +107,14 @@ public class S_GoalBehaviour : MonoBehaviour
         // A Player leaving before the hug is complete clears only this goal's held flag.
         if (s_WinManager.hugComplete == false && collision.CompareTag("Player"))
         {
-            if (isRightGoal) { s_WinManager.heldRight = false; }
-            else { s_WinManager.heldLeft = false; }
+            if (isRightGoal)
+            {
+                s_WinManager.heldRight = false;
+            }
+            else
+            {
+                s_WinManager.heldLeft = false;
+            }
             visualTransform.DOScale(normal, tweenScaleSpeed);
             spriteGoal.DOColor(yellow, tweenScaleSpeed);
 

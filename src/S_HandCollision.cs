@@ -471,8 +471,8 @@ public class S_HandCollision : MonoBehaviour
             if (isRightHand && !handControls.rClosed && this.transform.GetChild(0).GetComponent<S_Dragable>().thisWasGrabbed == true && isRightHand && rightOverCed == true)
             {
                 
-                // Stops the looping shake tweens that GrabDraggy started on this hand and its item.
-                // SetLoops(-1) never ends on its own, so without this they keep shaking after release.
+                // Stops the looping shake tweens that GrabDraggy started on this hand and its
+                // item. SetLoops(-1) never ends on its own, so without this they keep shaking.
                 DOTween.Kill(handTweener.transform);
                 DOTween.Kill(this.transform.GetChild(0).GetComponent<S_Dragable>().itemTweener.transform);
                 S_Hands.instance.speedR = 10;
