@@ -93,7 +93,7 @@ public class S_DialogueManager : MonoBehaviour
     bool wiggle;
 
     Coroutine cor;
-    Coroutine aranea;
+    Coroutine wiggleCor;
 
     [Header("Testing Dialogue From Inspector")]
     public bool dialogueGo;
@@ -263,9 +263,9 @@ public class S_DialogueManager : MonoBehaviour
 
             // Both the previous typing coroutine and the wiggle coroutine are stopped first, so
             // two sentences never type into dialogueText at the same time.
-            if(aranea != null)
+            if(wiggleCor != null)
             {
-                StopCoroutine(aranea);
+                StopCoroutine(wiggleCor);
             }
             if(cor != null)
             {
@@ -288,9 +288,9 @@ public class S_DialogueManager : MonoBehaviour
 
                 HandleTags(story.currentTags);
 
-                if (aranea != null)
+                if (wiggleCor != null)
                 {
-                    StopCoroutine(aranea);
+                    StopCoroutine(wiggleCor);
                 }
                 if (cor != null)
                 {
@@ -411,7 +411,7 @@ public class S_DialogueManager : MonoBehaviour
                         RuntimeManager.PlayOneShot(SFXTypeCed);
                     }
 
-                    aranea = StartCoroutine(Wiggle());
+                    wiggleCor = StartCoroutine(Wiggle());
                     
                     yield return new WaitForSeconds(textSpeed);
                 }
