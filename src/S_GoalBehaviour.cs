@@ -43,7 +43,7 @@ public class S_GoalBehaviour : MonoBehaviour
     [SerializeField] private Color green;
     [SerializeField] private Color red;
 
-    private GameObject handli;
+    private GameObject touchingHand;
 
     [Header("FMOD")]
     public EventReference SFXGrab;
@@ -76,9 +76,9 @@ public class S_GoalBehaviour : MonoBehaviour
         {
             visualTransform.DOScale(larger, tweenScaleSpeed);
 
-            // handli holds the parent of the touching collider. GrabGoal and ReleaseGoal do
+            // touchingHand holds the parent of the touching collider. GrabGoal and ReleaseGoal do
             // nothing while it is null.
-            handli = other.gameObject.transform.parent.gameObject;
+            touchingHand = other.gameObject.transform.parent.gameObject;
 
             if (miniTutorial.activeInHierarchy == true)
             {
@@ -131,10 +131,11 @@ public class S_GoalBehaviour : MonoBehaviour
         }
 
 
-        // Only a Player exit clears handli, as only a Player exit resets the flag and visuals above.
+        // Only a Player exit clears touchingHand, as only a Player exit resets the flag and visuals
+        // above.
         if (collision.CompareTag("Player"))
         {
-            handli = null;
+            touchingHand = null;
         }
 
     }
@@ -142,7 +143,7 @@ public class S_GoalBehaviour : MonoBehaviour
 
     public void GrabGoal()
     {
-        if (handli != null)
+        if (touchingHand != null)
         {
             RuntimeManager.PlayOneShot(SFXGrab);
 
@@ -173,7 +174,7 @@ public class S_GoalBehaviour : MonoBehaviour
 
     public void ReleaseGoal()
     {
-        if (handli != null)
+        if (touchingHand != null)
         {
             RuntimeManager.PlayOneShot(SFXLetGo);
             if (isRightGoal == true)
