@@ -134,8 +134,8 @@ public class S_InkExternalFunctions : MonoBehaviour
     {
         // This sets the shared hand pause flag on S_Hands. Several startHug and minigame stages
         // also write this flag, so the last cue run decides whether the hands move.
-        story.BindExternalFunction("stopHands", (bool yourMom)=> {
-            if(yourMom == true)
+        story.BindExternalFunction("stopHands", (bool stop)=> {
+            if(stop == true)
             {
                 S_Hands.instance.pauseHandMovement = true;
             }
@@ -145,8 +145,8 @@ public class S_InkExternalFunctions : MonoBehaviour
             }
         });
 
-        story.BindExternalFunction("showHands", (bool yourDad) => {
-            if(yourDad == true)
+        story.BindExternalFunction("showHands", (bool show) => {
+            if(show == true)
             {
                 S_Hands.instance.HandsVisible();
             }
@@ -168,8 +168,8 @@ public class S_InkExternalFunctions : MonoBehaviour
 
         // Only value 1 does anything. It slides the hug UI in, the same move as startHug 1,
         // startHug 5 and minigame 2.
-        story.BindExternalFunction("frequentlyUsed", (int daisy) => {
-            if(daisy == 1)
+        story.BindExternalFunction("frequentlyUsed", (int part) => {
+            if(part == 1)
             {
                 entireHugUI.transform.DOMove(HugUiIn.position, uiTweenSpeed).SetEase(Ease.InOutCirc);
             }
