@@ -364,7 +364,7 @@ public class S_HandCollision : MonoBehaviour
                 draggy.GetComponent<S_Dragable>().thisWasGrabbed = true;
 
                 //Make our draggy the child of the hand
-                draggy.gameObject.transform.SetParent((this.transform));
+                draggy.gameObject.transform.SetParent(this.transform);
 
 
                 //ONLY FOR MAP
@@ -387,7 +387,7 @@ public class S_HandCollision : MonoBehaviour
                draggy.GetComponent<S_Dragable>().thisWasGrabbed = true;
 
                 //Make our draggy the child of the hand
-                draggy.gameObject.transform.SetParent((this.transform));
+                draggy.gameObject.transform.SetParent(this.transform);
 
                 //ONLY FOR MAP
                 if (draggy.GetComponent<S_Dragable>().isHorsePic)
@@ -416,7 +416,7 @@ public class S_HandCollision : MonoBehaviour
                 cedItem.GetComponent<S_Dragable>().thisWasGrabbed = true;
 
                 //Make our draggy the child of the hand
-                cedItem.gameObject.transform.SetParent((this.transform));
+                cedItem.gameObject.transform.SetParent(this.transform);
 
                 //Make Hand slow
                 S_Hands.instance.speedR = 2;
@@ -441,7 +441,7 @@ public class S_HandCollision : MonoBehaviour
                 cedItem.GetComponent<S_Dragable>().thisWasGrabbed = true;
 
                 //Make our draggy the child of the hand
-                cedItem.gameObject.transform.SetParent((this.transform));
+                cedItem.gameObject.transform.SetParent(this.transform);
 
                 //Make Hand slow
                 S_Hands.instance.speedL = 2;

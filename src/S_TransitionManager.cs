@@ -98,7 +98,7 @@ public class S_TransitionManager : MonoBehaviour
 
     [Header("Camera")]
     public EventReference SFXCameraClick;
-    #region Screen til intro (T-01.1)
+    #region Screen til intro
     /// <summary>
     /// Plays the crash: sound, camera impulse, controller rumble and a flash to white, then swaps
     /// the scene once the screen is white.
