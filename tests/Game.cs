@@ -1,7 +1,6 @@
 using System;
 using System.Collections.Generic;
 using System.IO;
-using System.Reflection;
 using UnityEngine;
 using UnityEngine.InputSystem;
 using Xunit;
@@ -131,9 +130,6 @@ public class Game
         stick.value = new Vector2(0, 0);
         Run(1 / 60f);
     }
-
-    public static T Field<T>(object target, string field) =>
-        (T)target.GetType().GetField(field, BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic).GetValue(target);
 
     public static void Set(object target, string field, object value) => Program.Set(target, field, value);
 }
